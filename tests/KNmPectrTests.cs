@@ -131,7 +131,7 @@ namespace KNmPectrBD.Tests
 
             appServer.AS_Execute("execute", "UPDATE", ref parameters, ref ownerData);
 
-            Assert.Equal(parameters, (object[])appServer.AS_GetParams("execute", ref ownerData));
+            Assert.Equal(new object[] { "year", 2026 }, (object[])appServer.AS_GetParams("execute", ref ownerData));
             Assert.True(Served("AS_Execute {execute, UPDATE}"));
             Assert.Contains("execute", ((string)appServer.AS_GetProviderNames()).Split(','));
             Assert.Equal(new object[] { "a", 1 }, (object[])appServer.AS_DataRequest("execute", new object[] { "a", 1 }));
