@@ -11,8 +11,8 @@ namespace KNmPectrBD
     {
         void Set_Appserver(string valueA, string valueB);
         /// <summary>
-        /// The out text is filled by the service. A connection failure returns 0 and does not
-        /// throw.
+        /// The out text is filled by the service. A connection failure returns 1 with its message
+        /// and does not throw.
         /// </summary>
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);

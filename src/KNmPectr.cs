@@ -45,7 +45,7 @@ namespace KNmPectrBD
         /// <summary>
         /// Rebuilds the channel from the last values given to Set_Appserver and repeats the last
         /// login, so it is only meaningful after both Set_Appserver and ProgramLogin have run once.
-        /// A login result of 1 becomes a COM error carrying the service's error text.
+        /// A login result of 1 becomes a COM error carrying its error text.
         /// </summary>
         private void InicializaServer()
         {
@@ -60,10 +60,12 @@ namespace KNmPectrBD
         #region Metodos Implementados de la Interface IKNmPectr
         /// <summary>
         /// Keeps both values so InicializaServer can rebuild the channel later. Any previous
-        /// channel is replaced without being closed here.
+        /// channel is aborted before it is replaced.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
+            if (this.com != null)
+                ((IClientChannel)this.com).Abort();
             this.g_valueA = valueA; 
             this.g_valueB = valueB;
             this.com = new KactusDiscovery.ServiceWrapper<IKNmPectrWCF>(valueA, valueB).Channel;                      
@@ -359,7 +361,8 @@ namespace KNmPectrBD
         #endregion
 
         /// <summary>
-        /// Return value comes from the service. InicializaServer treats 1 as a failed login.
+        /// Return value comes from the service, or is 1 when the service can't be reached.
+        /// InicializaServer treats 1 as a failed login.
         /// </summary>
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
         {
@@ -382,13 +385,13 @@ namespace KNmPectrBD
             {
                 p_data_out = (object)0;
                 p_txtError = (string)cex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = (object)0;
                 p_txtError = (string)ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {

@@ -57,7 +57,7 @@ namespace KNmPectrBD.Tests
                 string error;
 
                 server.Stop();
-                Assert.Equal(0, login.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
+                Assert.Equal(1, login.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
                 Assert.NotEmpty(error);
 
                 COMException gone = Assert.Throws<COMException>(() => generic.Generic(new object[] { "x" }, out dataOut));
