@@ -383,14 +383,14 @@ namespace KNmPectrBD
             }
             catch (CommunicationException cex)
             {
-                p_data_out = (object)0;
-                p_txtError = (string)cex.Message;
+                p_data_out = 0;
+                p_txtError = cex.Message;
                 return 1;
             }
             catch (TimeoutException ex)
             {
-                p_data_out = (object)0;
-                p_txtError = (string)ex.Message;
+                p_data_out = 0;
+                p_txtError = ex.Message;
                 return 1;
             }
             catch (Exception ex)
