@@ -521,8 +521,7 @@ namespace KNmPectrBD
             try
             {
                 object[] lDataIn = (object[])pDataIN;
-                int lInt = this.com.GenerarRMT(lDataIn);
-                return lInt;
+                return this.com.GenerarRMT(lDataIn);
             }
             catch (FaultException fe)
             {
