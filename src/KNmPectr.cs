@@ -35,7 +35,7 @@ namespace KNmPectrBD
         private string g_valueB;                
         #endregion
         #region Mensajes de error
-        private String Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private String MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         #endregion
         #region Constructor
         public KNmPectr()
@@ -243,7 +243,7 @@ namespace KNmPectrBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -269,7 +269,7 @@ namespace KNmPectrBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -295,7 +295,7 @@ namespace KNmPectrBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -324,7 +324,7 @@ namespace KNmPectrBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -351,7 +351,7 @@ namespace KNmPectrBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -427,11 +427,11 @@ namespace KNmPectrBD
             }
             catch (CommunicationException cex)
             {
-                throw new COMException(cex.GetType().FullName + Message);
+                throw new COMException(cex.GetType().FullName + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -451,11 +451,11 @@ namespace KNmPectrBD
             }
             catch (CommunicationException cex)
             {
-                throw new COMException(cex.GetType().FullName + "  " + Message);
+                throw new COMException(cex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -476,11 +476,11 @@ namespace KNmPectrBD
             }
             catch (CommunicationException cex)
             {
-                throw new COMException(cex.GetType().FullName + "  " + Message);
+                throw new COMException(cex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -504,11 +504,11 @@ namespace KNmPectrBD
             }
             catch (CommunicationException cex)
             {
-                throw new COMException(cex.GetType().FullName + "  " + Message);
+                throw new COMException(cex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -529,11 +529,11 @@ namespace KNmPectrBD
             }
             catch (CommunicationException cex)
             {
-                throw new COMException(cex.GetType().FullName + "  " + Message);
+                throw new COMException(cex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
 			{
@@ -555,11 +555,11 @@ namespace KNmPectrBD
             }
             catch (CommunicationException cex)
             {
-                throw new COMException(cex.GetType().FullName + "  " + Message);
+                throw new COMException(cex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
 			{
